@@ -175,6 +175,10 @@ namespace Sense.Algorithm.Chip
             _hWin.KeyUp += _hWin_KeyUp;
 
 
+            //级别 DEFAULT_SCEAL_INDEX 为1, 越小越放大
+            _scale_level = Enumerable.Range(0, SCEAL_MAX_COUNT).Select(i => (float)Math.Pow(1.2, i - DEFAULT_SCEAL_INDEX)).ToArray();
+            _scale_index = DEFAULT_SCEAL_INDEX;
+
             isCamCfg = false;
             isMagic = false;
             magicSize = 0;
@@ -441,9 +445,8 @@ namespace Sense.Algorithm.Chip
                                         if (!flag && smallInfos[j].PreFlaws.Count > 0 && _defaultShowMarkType == ShowMarkType.Pixel)
                                         {
                                             // regionTransID is 1-based here, as the -1 index
-                                            // shows. With the default value 0 that check passes,
-                                            // so the index would be -1.
-                                            if (smallInfos[j].PreFlaws.Count > regionChannelID && smallInfos[j].PreFlaws[regionChannelID].Count >= regionTransID
+                                            // shows, so 0 names no region and is skipped.
+                                            if (smallInfos[j].PreFlaws.Count > regionChannelID && regionTransID > 0 && smallInfos[j].PreFlaws[regionChannelID].Count >= regionTransID
                                                 && smallInfos[j].PreFlaws[regionChannelID][regionTransID - 1].Count > regionDefectID)
                                             {
                                                 foreach (PreFlawInfo flaw in smallInfos[j].PreFlaws[regionChannelID][regionTransID - 1][regionDefectID])
@@ -824,8 +827,7 @@ namespace Sense.Algorithm.Chip
                     if (e.Delta < 0)
                     {
                         // Scrolling down raises the index and scrolling up lowers it. _scale_level
-                        // must hold at least SCEAL_MAX_COUNT entries, or the lookup below throws
-                        // and the catch does not handle it.
+                        // holds SCEAL_MAX_COUNT ascending levels, set in the constructor.
                         _scale_index++;
                     }
                     else
@@ -1151,6 +1153,15 @@ namespace Sense.Algorithm.Chip
                                     }
 
                                 }
+                            }
+                        }
+                        if (TextList != null && TextList.Count > 0)
+                        {
+                            foreach (TextItem text in TextList)
+                            {
+                                _hWin.HalconWindow.SetColor(text.Color);
+                                _hWin.HalconWindow.SetTposition(text.Row, text.Col);
+                                _hWin.HalconWindow.WriteString(text.Msg);
                             }
                         }
                         if (LaserPoints != null && LaserPoints.Count > 0)
