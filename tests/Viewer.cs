@@ -3,6 +3,7 @@ using Sense.Algorithm.Chip;
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -106,6 +107,39 @@ namespace Sense.Algorithm.Tests
             {
                 Color c = shot.GetPixel(x, y);
                 return c.B == 255 ? new Point(c.R, c.G) : (Point?)null;
+            }
+        }
+
+        /// <summary>
+        /// How many pixels of the window's area match.
+        /// </summary>
+        public int Count(Rectangle area, Func<Color, bool> match)
+        {
+            int count = 0;
+            using (Bitmap shot = Shot())
+                for (int y = area.Top; y < area.Bottom; y++)
+                    for (int x = area.Left; x < area.Right; x++)
+                        if (match(shot.GetPixel(x, y))) count++;
+            return count;
+        }
+
+        /// <summary>
+        /// Runs action; each dialog it opens is handed to seen and closed.
+        /// </summary>
+        public void WithDialogs(Action action, Action<Form> seen)
+        {
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 300 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f != Form && f.Visible).ToList())
+                    {
+                        seen(dialog);
+                        dialog.Close();
+                    }
+                };
+                timer.Start();
+                action();
             }
         }
 
