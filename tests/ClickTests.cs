@@ -20,11 +20,6 @@ namespace Sense.Algorithm.Tests
             v.Render.SetShowImageType(ShowImageType.Fill);
         }
 
-        private static bool Yellow(Color c)
-        {
-            return c.R > 200 && c.G > 200 && c.B < 100;
-        }
-
         private static SmallInfo Small(double row, double column, int defectID)
         {
             SmallInfo small = new SmallInfo { Row = row, Column = column, defectID = defectID, defectData = "data" };
@@ -114,11 +109,11 @@ namespace Sense.Algorithm.Tests
                 v.Render.ReduceRadius = 10;
                 Rectangle corner = new Rectangle(216, 177, 8, 8);
                 v.MoveTo(200, 150);
-                Assert.True(v.Count(new Rectangle(218, 140, 6, 20), Yellow) > 10);
-                Assert.Equal(0, v.Count(corner, Yellow));
+                Assert.True(v.Count(new Rectangle(218, 140, 6, 20), Viewer.Yellow) > 10);
+                Assert.Equal(0, v.Count(corner, Viewer.Yellow));
                 v.Render.IsRect = true;
                 v.MoveTo(200, 150);
-                Assert.True(v.Count(corner, Yellow) > 3);
+                Assert.True(v.Count(corner, Viewer.Yellow) > 3);
 
                 v.Press(MouseButtons.Left, 200, 150);
                 v.Release(MouseButtons.Left, 200, 150);
@@ -129,7 +124,7 @@ namespace Sense.Algorithm.Tests
                 Assert.False(v.Render.IsReducing);
                 v.Render.SetHImage(Viewer.Image(200, 100));
                 v.MoveTo(200, 150);
-                Assert.Equal(0, v.Count(corner, Yellow));
+                Assert.Equal(0, v.Count(corner, Viewer.Yellow));
             });
         }
 
@@ -144,7 +139,7 @@ namespace Sense.Algorithm.Tests
                 v.Render.CanPaint = true;
                 v.Render.PaintRadius = 10;
                 v.MoveTo(200, 150);
-                Assert.True(v.Count(new Rectangle(218, 140, 6, 20), Yellow) > 10);
+                Assert.True(v.Count(new Rectangle(218, 140, 6, 20), Viewer.Yellow) > 10);
 
                 v.Click(MouseButtons.Right, 200, 150);
                 v.Field<ContextMenuStrip>("contextMenuStrip1").Close();

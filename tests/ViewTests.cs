@@ -27,11 +27,6 @@ namespace Sense.Algorithm.Tests
             return region;
         }
 
-        private static bool Yellow(Color c)
-        {
-            return c.R > 200 && c.G > 200 && c.B < 100;
-        }
-
         private static bool Red(Color c)
         {
             return c.R > 200 && c.G < 100 && c.B < 100;
@@ -72,9 +67,9 @@ namespace Sense.Algorithm.Tests
                 Assert.Equal(new Point(100, 10), v.ImagePixelAt(200, 30));
 
                 Rectangle label = new Rectangle(200, 30, 100, 20);
-                int labelText = v.Count(label, Yellow);
+                int labelText = v.Count(label, Viewer.Yellow);
                 v.Field<ToolStripMenuItem>("menPixel").PerformClick();
-                Assert.NotEqual(labelText, v.Count(label, Yellow));
+                Assert.NotEqual(labelText, v.Count(label, Viewer.Yellow));
 
                 v.Press(MouseButtons.Right, 200, 150);
                 Assert.True(v.Field<ToolStripMenuItem>("menFill").Checked);
@@ -159,8 +154,8 @@ namespace Sense.Algorithm.Tests
                 int dashes = v.Count(new Rectangle(100, 59, 200, 6), c => c == Color.FromArgb(0, 0, 255));
                 Assert.InRange(dashes, 40, 160);
                 Assert.True(v.Count(new Rectangle(40, 240, 40, 15), c => c.R > 200 && c.G > 100 && c.G < 200 && c.B < 100) > 0);
-                Assert.True(v.Count(new Rectangle(300, 270, 40, 15), Yellow) > 0);
-                Assert.True(v.Count(new Rectangle(300, 15, 40, 15), Yellow) > 0);
+                Assert.True(v.Count(new Rectangle(300, 270, 40, 15), Viewer.Yellow) > 0);
+                Assert.True(v.Count(new Rectangle(300, 15, 40, 15), Viewer.Yellow) > 0);
                 Assert.True(v.Count(new Rectangle(300, 105, 40, 15), Red) > 0);
                 int roiEdge = v.Count(new Rectangle(30, 209, 80, 6), c => c.B != 255);
                 Assert.InRange(roiEdge, 40, 180);
@@ -181,8 +176,8 @@ namespace Sense.Algorithm.Tests
 
                 v.Render.SetHImage(Viewer.Image(200, 100));
                 Viewer.Pump();
-                Assert.True(v.Count(new Rectangle(179, 130, 4, 40), Yellow) > 30);
-                Assert.True(v.Count(new Rectangle(219, 130, 4, 40), Yellow) > 30);
+                Assert.True(v.Count(new Rectangle(179, 130, 4, 40), Viewer.Yellow) > 30);
+                Assert.True(v.Count(new Rectangle(219, 130, 4, 40), Viewer.Yellow) > 30);
                 Assert.Equal(new Point(100, 50), v.ImagePixelAt(200, 150));
             });
         }

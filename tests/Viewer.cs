@@ -143,6 +143,11 @@ namespace Sense.Algorithm.Tests
             }
         }
 
+        public static bool Yellow(Color c)
+        {
+            return c.R > 200 && c.G > 200 && c.B < 100;
+        }
+
         public void MoveTo(int x, int y)
         {
             Cursor.Position = Win.PointToScreen(new Point(x, y));
