@@ -190,7 +190,7 @@ namespace HalconDotNet
 
     public class HImage : HObject
     {
-        public HImage()
+        internal HImage()
         {
         }
 

@@ -23,9 +23,9 @@ namespace Sense.Algorithm.Tests
         public readonly Form Form = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(20, 20) };
         public readonly FormMarkRender Render = new FormMarkRender { Dock = DockStyle.Fill };
 
-        private Viewer(int width, int height)
+        private Viewer()
         {
-            Form.ClientSize = new Size(width + 1, height + 1);
+            Form.ClientSize = new Size(401, 301);
             Form.Controls.Add(Render);
             Form.Show();
             Pump();
@@ -37,14 +37,14 @@ namespace Sense.Algorithm.Tests
         }
 
         /// <summary>
-        /// Runs body on a UI thread of its own with a viewer whose HALCON window is width x height.
+        /// Runs body on a UI thread of its own with a viewer whose HALCON window is 400 x 300.
         /// </summary>
-        public static void Run(Action<Viewer> body, int width = 400, int height = 300)
+        public static void Run(Action<Viewer> body)
         {
             Exception error = null;
             Thread thread = new Thread(() =>
             {
-                Viewer viewer = new Viewer(width, height);
+                Viewer viewer = new Viewer();
                 try { body(viewer); }
                 catch (Exception ex) { error = ex; }
                 finally { viewer.Form.Dispose(); }
