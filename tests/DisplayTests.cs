@@ -70,6 +70,10 @@ namespace Sense.Algorithm.Tests
                 SmallInfoMap row = new SmallInfoMap();
                 row.SmallInfos.Add(small);
                 v.Render.SmallsByRow = new Dictionary<int, SmallInfoMap> { { 1, row } };
+                v.Render.SetHImage(image, true, true);
+                HImage original = v.Field<HImage>("_oImage"), secondary = v.Field<HImage>("_sImage");
+                v.Render.SetHImage(image, true, true);
+                Assert.False(original.IsInitialized() || secondary.IsInitialized());
 
                 v.Render.DisposeObj();
                 Assert.False(image.IsInitialized());

@@ -1072,10 +1072,12 @@ namespace Sense.Algorithm.Chip
                 _hImage = imgGrab;
                 if (isOImage)
                 {
+                    _oImage?.Dispose();
                     _oImage = imgGrab.Clone();
                 }
                 if (isSImage)
                 {
+                    _sImage?.Dispose();
                     _sImage = imgGrab.Clone();
                 }
 
@@ -1119,6 +1121,7 @@ namespace Sense.Algorithm.Chip
 
                             _hWin.HalconWindow.SetColor("yellow");
                             _hWin.HalconWindow.DispObj(RectContour);
+                            RectContour.Dispose();
                         }
 
                         if (LstGraphics != null && LstGraphics.Count > 0)
