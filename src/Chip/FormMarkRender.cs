@@ -631,7 +631,7 @@ namespace Sense.Algorithm.Chip
             else if (_hImage != null && IsReducing)
             {
                 SetHImage(_hImage);
-                // A new eraser region is made on every move and is not disposed here.
+                // A new eraser region is made on every move and disposed once it is shown.
                 HRegion reduceRegion = new HRegion();
 
                 reduceRegion.GenEmptyRegion();
@@ -645,6 +645,7 @@ namespace Sense.Algorithm.Chip
                 }
                 _hWin.HalconWindow.SetColor("yellow");
                 _hWin.HalconWindow.DispObj(reduceRegion);
+                reduceRegion.Dispose();
                 _hWin.HalconWindow.SetColored(12);
 
                 System.Console.WriteLine("橡皮擦位置：x:" + newColumn + ",y:" + newRow);
@@ -653,8 +654,9 @@ namespace Sense.Algorithm.Chip
             {
                 System.Console.WriteLine("画笔位置：x:" + newColumn + ",y:" + newRow);
                 SetHImage(_hImage);
-                // The brush region replaces the field on each move without disposing the old one.
+                // The brush region replaces the field on each move and the old one is disposed.
                 // The last region stays available so DispObj can redraw it.
+                paint?.Dispose();
                 paint = new HRegion();
                 paint.GenEmptyRegion();
                 if (IsRect)
