@@ -9,7 +9,7 @@ using Xunit;
 namespace Sense.Algorithm.Tests
 {
     /// <summary>
-    /// Jobs 7 to 12 in a 400 x 300 window showing a 200 x 100 image in Fill mode:
+    /// Mouse modes in a 400 x 300 window showing a 200 x 100 image in Fill mode:
     /// window x = 2 * column and y = 3 * row.
     /// </summary>
     public class ClickTests

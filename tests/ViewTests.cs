@@ -9,7 +9,7 @@ using Xunit;
 namespace Sense.Algorithm.Tests
 {
     /// <summary>
-    /// Jobs 1 to 6 in a 400 x 300 window showing a 200 x 100 image; in Fill mode window
+    /// Display and view in a 400 x 300 window showing a 200 x 100 image; in Fill mode window
     /// x = 2 * column and y = 3 * row.
     /// </summary>
     public class ViewTests
