@@ -48,8 +48,8 @@ namespace Sense.Algorithm.Chip
 
         //缩放级别列表
 
-        private const int DEFAULT_SCEAL_INDEX = 9;
-        private const int SCEAL_MAX_COUNT = 18;
+        private const int DEFAULT_SCALE_INDEX = 9;
+        private const int SCALE_MAX_COUNT = 18;
         private float[] _scale_level;
         private int _scale_index;
 
@@ -175,9 +175,9 @@ namespace Sense.Algorithm.Chip
             _hWin.KeyUp += _hWin_KeyUp;
 
 
-            //级别 DEFAULT_SCEAL_INDEX 为1, 越小越放大
-            _scale_level = Enumerable.Range(0, SCEAL_MAX_COUNT).Select(i => (float)Math.Pow(1.2, i - DEFAULT_SCEAL_INDEX)).ToArray();
-            _scale_index = DEFAULT_SCEAL_INDEX;
+            //级别 DEFAULT_SCALE_INDEX 为1, 越小越放大
+            _scale_level = Enumerable.Range(0, SCALE_MAX_COUNT).Select(i => (float)Math.Pow(1.2, i - DEFAULT_SCALE_INDEX)).ToArray();
+            _scale_index = DEFAULT_SCALE_INDEX;
 
             isCamCfg = false;
             isMagic = false;
@@ -829,7 +829,7 @@ namespace Sense.Algorithm.Chip
                     if (e.Delta < 0)
                     {
                         // Scrolling down raises the index and scrolling up lowers it. _scale_level
-                        // holds SCEAL_MAX_COUNT ascending levels, set in the constructor.
+                        // holds SCALE_MAX_COUNT ascending levels, set in the constructor.
                         _scale_index++;
                     }
                     else
@@ -837,16 +837,18 @@ namespace Sense.Algorithm.Chip
                         _scale_index--;
                     }
 
-                    // The index is clamped to 0..SCEAL_MAX_COUNT-1. At either end the method
+                    // The index is clamped to 0..SCALE_MAX_COUNT-1. At either end the method
                     // returns before the rectangle changes, so the view stays put.
                     if (_scale_index < 0)
                     {
-                        _scale_index = 0;                        return;
+                        _scale_index = 0;
+                        return;
                     }
 
-                    if (_scale_index >= SCEAL_MAX_COUNT)
+                    if (_scale_index >= SCALE_MAX_COUNT)
                     {
-                        _scale_index = 17;                        return;
+                        _scale_index = SCALE_MAX_COUNT - 1;
+                        return;
                     }
 
 
@@ -1310,7 +1312,7 @@ namespace Sense.Algorithm.Chip
                     if (isForceChangedLevel)
                     {
                         _renderRect = new RectangleF(0, 0, 1.0f, 1.0f);
-                        _scale_index = DEFAULT_SCEAL_INDEX;
+                        _scale_index = DEFAULT_SCALE_INDEX;
                     }
                     else
                     {
@@ -1355,7 +1357,7 @@ namespace Sense.Algorithm.Chip
                     if (isForceChangedLevel)
                     {
                         _renderRect = new RectangleF(X, Y, Width, Height);
-                        _scale_index = DEFAULT_SCEAL_INDEX;
+                        _scale_index = DEFAULT_SCALE_INDEX;
                     }
                     else
                     {
