@@ -58,7 +58,7 @@ namespace Sense.Algorithm.Tests
                 ContextMenuStrip menu = v.Field<ContextMenuStrip>("contextMenuStrip1");
                 v.Press(MouseButtons.Right, 200, 150);
                 Assert.True(menu.Visible);
-                Assert.True(v.Field<ToolStripMenuItem>("memOriginSizeRate").Checked);
+                Assert.True(v.Field<ToolStripMenuItem>("menOriginSizeRate").Checked);
                 Assert.False(v.Field<ToolStripMenuItem>("menFill").Checked);
                 Assert.True(v.Field<ToolStripMenuItem>("menLabel").Checked);
 
@@ -75,7 +75,7 @@ namespace Sense.Algorithm.Tests
                 Assert.True(v.Field<ToolStripMenuItem>("menFill").Checked);
                 Assert.True(v.Field<ToolStripMenuItem>("menPixel").Checked);
                 Assert.False(v.Field<ToolStripMenuItem>("menLabel").Checked);
-                v.Field<ToolStripMenuItem>("memOriginSizeRate").PerformClick();
+                v.Field<ToolStripMenuItem>("menOriginSizeRate").PerformClick();
                 menu.Close();
                 Assert.Null(v.ImagePixelAt(200, 30));
             });

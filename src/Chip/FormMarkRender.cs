@@ -745,18 +745,18 @@ namespace Sense.Algorithm.Chip
                     if (ShowImageType == ShowImageType.Fill)
                     {
                         menFill.CheckState = CheckState.Checked;
-                        memOriginSizeRate.CheckState = CheckState.Unchecked;
+                        menOriginSizeRate.CheckState = CheckState.Unchecked;
                     }
                     else
                     {
-                        memOriginSizeRate.CheckState = CheckState.Checked;
+                        menOriginSizeRate.CheckState = CheckState.Checked;
                         menFill.CheckState = CheckState.Unchecked;
                     }
 
                     menLabel.CheckState = _defaultShowMarkType == ShowMarkType.Label ? CheckState.Checked : CheckState.Unchecked;
                     menPixel.CheckState = _defaultShowMarkType == ShowMarkType.Pixel ? CheckState.Checked : CheckState.Unchecked;
 
-                    memReal.CheckState = _defaultShowMarkType == ShowMarkType.Real ? CheckState.Checked : CheckState.Unchecked;
+                    menReal.CheckState = _defaultShowMarkType == ShowMarkType.Real ? CheckState.Checked : CheckState.Unchecked;
 
                     contextMenuStrip1.Show(this, point);
                 }
@@ -1383,7 +1383,7 @@ namespace Sense.Algorithm.Chip
             }
         }
 
-        private void 等比例ToolStripMenuItem_Click(object sender, EventArgs e)
+        private void menOriginSizeRate_Click(object sender, EventArgs e)
         {
             SetShowImageType(ShowImageType.OriginSizeRate);
         }
@@ -1395,13 +1395,13 @@ namespace Sense.Algorithm.Chip
 
 
 
-        private void menDefectRegion_Click(object sender, EventArgs e)
+        private void menPixel_Click(object sender, EventArgs e)
         {
             _defaultShowMarkType = ShowMarkType.Pixel;
             SetHImage(_hImage);
         }
 
-        private void memReal_Click(object sender, EventArgs e)
+        private void menReal_Click(object sender, EventArgs e)
         {
             _defaultShowMarkType = ShowMarkType.Real;
             SetHImage(_hImage);
@@ -1440,11 +1440,11 @@ namespace Sense.Algorithm.Chip
             this.components = new System.ComponentModel.Container();
             this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.menFill = new System.Windows.Forms.ToolStripMenuItem();
-            this.memOriginSizeRate = new System.Windows.Forms.ToolStripMenuItem();
+            this.menOriginSizeRate = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
             this.menLabel = new System.Windows.Forms.ToolStripMenuItem();
             this.menPixel = new System.Windows.Forms.ToolStripMenuItem();
-            this.memReal = new System.Windows.Forms.ToolStripMenuItem();
+            this.menReal = new System.Windows.Forms.ToolStripMenuItem();
             this.contextMenuStrip1.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -1452,11 +1452,11 @@ namespace Sense.Algorithm.Chip
             // 
             this.contextMenuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menFill,
-            this.memOriginSizeRate,
+            this.menOriginSizeRate,
             this.toolStripSeparator1,
             this.menLabel,
             this.menPixel,
-            this.memReal});
+            this.menReal});
             this.contextMenuStrip1.Name = "contextMenuStrip1";
             this.contextMenuStrip1.Size = new System.Drawing.Size(156, 120);
             // 
@@ -1467,12 +1467,12 @@ namespace Sense.Algorithm.Chip
             this.menFill.Text = "填充";
             this.menFill.Click += new System.EventHandler(this.menFill_Click);
             // 
-            // memOriginSizeRate
+            // menOriginSizeRate
             // 
-            this.memOriginSizeRate.Name = "memOriginSizeRate";
-            this.memOriginSizeRate.Size = new System.Drawing.Size(155, 22);
-            this.memOriginSizeRate.Text = "原比例";
-            this.memOriginSizeRate.Click += new System.EventHandler(this.等比例ToolStripMenuItem_Click);
+            this.menOriginSizeRate.Name = "menOriginSizeRate";
+            this.menOriginSizeRate.Size = new System.Drawing.Size(155, 22);
+            this.menOriginSizeRate.Text = "原比例";
+            this.menOriginSizeRate.Click += new System.EventHandler(this.menOriginSizeRate_Click);
             // 
             // toolStripSeparator1
             // 
@@ -1491,14 +1491,14 @@ namespace Sense.Algorithm.Chip
             this.menPixel.Name = "menPixel";
             this.menPixel.Size = new System.Drawing.Size(155, 22);
             this.menPixel.Text = "显示像素坐标";
-            this.menPixel.Click += new System.EventHandler(this.menDefectRegion_Click);
+            this.menPixel.Click += new System.EventHandler(this.menPixel_Click);
             // 
-            // memReal
+            // menReal
             // 
-            this.memReal.Name = "memReal";
-            this.memReal.Size = new System.Drawing.Size(155, 22);
-            this.memReal.Text = "显示激光坐标";
-            this.memReal.Click += new System.EventHandler(this.memReal_Click);
+            this.menReal.Name = "menReal";
+            this.menReal.Size = new System.Drawing.Size(155, 22);
+            this.menReal.Text = "显示激光坐标";
+            this.menReal.Click += new System.EventHandler(this.menReal_Click);
             // 
             // FormMarkRender
             // 
@@ -1514,11 +1514,11 @@ namespace Sense.Algorithm.Chip
         #endregion
         private ContextMenuStrip contextMenuStrip1;
         private ToolStripMenuItem menFill;
-        private ToolStripMenuItem memOriginSizeRate;
+        private ToolStripMenuItem menOriginSizeRate;
         private ToolStripMenuItem menLabel;
         private ToolStripMenuItem menPixel;
         private ToolStripSeparator toolStripSeparator1;
-        private ToolStripMenuItem memReal;
+        private ToolStripMenuItem menReal;
 
         public bool IsDrawing { get; set; }
         public bool ShowResult { get => showResult; set => showResult = value; }
