@@ -184,7 +184,6 @@ namespace Sense.Algorithm.Chip
             magicSize = 0;
 
 
-            rectRegion = null;
             rectRegion = new HRegion();
             rectRegion.GenEmptyRegion();
             grayValue = 0;
@@ -457,7 +456,6 @@ namespace Sense.Algorithm.Chip
                                     }
                                     if (smallInfos[j].Rect != null)
                                     {
-                                        dis = 1000; phi = 0;
                                         smallInfos[j].Rect.DistancePr(newRow, newCol, out dis, out phi);
                                         // Distance 0 means the click lies inside this sub-image's
                                         // rectangle. The search ends at the first hit.
@@ -682,13 +680,11 @@ namespace Sense.Algorithm.Chip
             double dist;
             double minDist = 10000;
             double distTolerance = 25;
-            double xPos = imgX;
-            double yPos = imgY;
             int minIdx = -1;
 
             if (drawROI != null)
             {
-                dist = drawROI.distToClosestHandle(xPos, yPos);
+                dist = drawROI.distToClosestHandle(imgX, imgY);
                 if (dist < minDist && dist < distTolerance)
                 {
                     minDist = dist;
@@ -780,10 +776,10 @@ namespace Sense.Algorithm.Chip
 
                 this.mousePressed = true;
                 int mode = mouseDownAction(newColumn, newRow);
-                isDraw = mode == 0 ? true : false;
+                isDraw = mode == 0;
                 // Every left press resets CanMove, which undoes a CanMove=false set by a Shift
                 // key-down.
-                CanMove = mode == 0 ? false : true;
+                CanMove = mode != 0;
 
                 if (IsReducing)
                 {
@@ -798,7 +794,7 @@ namespace Sense.Algorithm.Chip
                     // The press position and render rectangle are saved so the move handler can
                     // compute the pan relative to them.
                     _oldPoint = this._hWin.PointToClient(mousePos);
-                    _oldRect = new RectangleF(_renderRect.X, _renderRect.Y, _renderRect.Width, _renderRect.Height);
+                    _oldRect = _renderRect;
                     _isMove = true;
                 }
             }
@@ -861,13 +857,6 @@ namespace Sense.Algorithm.Chip
                     // so repeated wheel steps do not compound rounding errors.
                     _renderRect.Width = _renderBaseRect.Width * _scale_level[_scale_index];
                     _renderRect.Height = _renderBaseRect.Height * _scale_level[_scale_index];
-
-                    //获取当前缩放比
-                    var currscale = currRenderRectWidth / _renderRect.Width;
-
-                    //中心位置
-                    float centerX = (float)(px * currRenderRectWidth);
-                    float centerY = (float)(py * currRenderRectHeight);
 
                     //偏移量
                     float offsetX = currRenderRectWidth - _renderRect.Width;
@@ -1326,7 +1315,7 @@ namespace Sense.Algorithm.Chip
                     float X, Y, Width, Height;
 
                     //屏幕比例
-                    float screenRatio = (float)_hWin.WindowSize.Width / (float)_hWin.WindowSize.Height;
+                    float screenRatio = (float)_hWin.WindowSize.Width / _hWin.WindowSize.Height;
                     //图片比例
                     _hImage.GetImageSize(out HTuple hv_Width, out HTuple hv_Height);
                     // Both sizes are cast to long first so the division is done in float rather
@@ -1336,7 +1325,7 @@ namespace Sense.Algorithm.Chip
                     if (screenRatio > imageRatio)
                     {
                         Height = 1;
-                        Width = (float)(1.0 / imageRatio) * screenRatio;
+                        Width = 1 / imageRatio * screenRatio;
                         Y = 0;
                         X = -((Width - 1) / 2);
                     }
@@ -1346,7 +1335,7 @@ namespace Sense.Algorithm.Chip
                         Width = 1;
                         // This mirrors the wide-window case for a window taller than the image.
                         // Example: a 1:1 window showing a 2:1 image gives Height 2 and Y -0.5.
-                        Height = ((float)(1.0 * imageRatio)) / screenRatio;
+                        Height = imageRatio / screenRatio;
                         X = 0;
                         Y = -((Height - 1) / 2);
                     }
